@@ -1,0 +1,30 @@
+using UnityEngine;
+#if UNITY_EDITOR
+
+#endif
+[ExecuteInEditMode]
+public class getchild : MonoBehaviour
+{
+    public bool read;
+    // Start is called before the first frame update
+    void Start()
+    {
+        RaycastHit hit;
+        Vector3 to = transform.position;
+        to.y--;
+        Vector3 direction = new Vector3(0, 1, 0);
+        if (Physics.Raycast(to, direction, out hit))
+        {
+            transform.parent = hit.transform;
+
+
+        }
+        DestroyImmediate(this);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
