@@ -1,0 +1,7 @@
+public enum Tagg
+{
+    undefined,
+    Respawn,
+    Box,
+    Stone
+}
