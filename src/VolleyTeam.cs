@@ -40,7 +40,7 @@ public class VolleyTeam : MonoBehaviour
     public void Shoot(VolleyPlayer player)
     {
         Debug.Log("Shoot " + player.name);
-        if(ballon.Last_Player_Shoot != player)
+        if(ballon.Last_Player_Shoot != player.gameObject)
         {
             WhoPlay = player;
             ready = true;

@@ -257,9 +257,8 @@ public class deplace : MonoBehaviour {
 		if (v != Vector3.zero) {
 			linearTargetDirection = Camera.main.transform.rotation * v;
 		}
-     	// The rotation step is 1/speed_rotation radians per second, so a larger speed_rotation
-     	// turns more slowly here.
-     	newDir = Vector3.RotateTowards (newDir, linearTargetDirection, Time.deltaTime * (1 / speed_rotation), 1.0f);
+     	// The rotation step is speed_rotation radians per second, as in lookme.
+     	newDir = Vector3.RotateTowards (newDir, linearTargetDirection, Time.deltaTime * speed_rotation, 1.0f);
        	newDir.y = 0;
         transform.rotation =Quaternion.LookRotation (newDir);
 
@@ -307,11 +306,9 @@ public class deplace : MonoBehaviour {
 		mask = ~mask;
 		Debug.DrawLine(transform.position+transform.up*5, transform.position-transform.up*5,
 			Color.green,1);
-		// The ray starts 5 units above the pivot, so a hit distance of about 5 means the feet are
-		// on the surface. The default threshold of 2 is below that and leaves OnGroud false in
-		// that case.
+		// The ray starts 5 units above the pivot; the distance kept is the one below the feet.
 		if (Physics.Raycast (transform.position+Vector3.up*5,Vector3.down, out hit, 100, ground.Layer_Ground)) {
-			ground.hit_ground_distance = hit.distance;
+			ground.hit_ground_distance = hit.distance - 5;
 			if (hit.distance>ground.hit_ground_distance_set_bool){
 				ground.OnGroud=false;
 			}else{
