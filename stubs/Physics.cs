@@ -26,19 +26,8 @@ namespace UnityEngine
         public CharacterController() { center = new Vector3(0, 1, 0); size = new Vector3(1, 2, 1); }
         public void Move(Vector3 motion)
         {
-            Vector3 from = transform.position, to = from + motion;
-            isGrounded = false;
-            foreach (Collider c in Physics.Colliders())
-            {
-                Bounds b = c.bounds;
-                if (c.isTrigger || c.transform.root == transform.root || to.x < b.min.x || to.x > b.max.x || to.z < b.min.z || to.z > b.max.z) continue;
-                if (from.y >= b.max.y - 1e-3f && to.y <= b.max.y)
-                {
-                    to.y = b.max.y;
-                    isGrounded = true;
-                }
-            }
-            transform.position = to;
+            transform.position = Physics.Land(this, transform.position + motion, out bool grounded);
+            isGrounded = grounded;
         }
     }
 
@@ -52,7 +41,7 @@ namespace UnityEngine
         {
             if (!isKinematic) velocity += force / mass * Time.fixedDeltaTime;
         }
-        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MovePosition(Vector3 position) => transform.position = Physics.Land(this, position, out _);
         public void MoveRotation(Quaternion rotation) => transform.rotation = rotation;
     }
 
@@ -76,6 +65,25 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>(), touching = new HashSet<(Collider, Collider)>();
 
         internal static Collider[] Colliders() => Host.Live<Collider>().Where(c => c.enabled).ToArray();
+        // A body moving down stops on the top of a collider below it instead of passing through.
+        internal static Vector3 Land(Component body, Vector3 to, out bool grounded)
+        {
+            Collider own = body.GetComponent<Collider>();
+            Vector3 from = body.transform.position;
+            float feet = own == null ? 0 : from.y - own.bounds.min.y;
+            grounded = false;
+            foreach (Collider c in Colliders())
+            {
+                Bounds b = c.bounds;
+                if (c.isTrigger || c.transform.root == body.transform.root || to.x < b.min.x || to.x > b.max.x || to.z < b.min.z || to.z > b.max.z) continue;
+                if (from.y - feet >= b.max.y - 1e-3f && to.y - feet <= b.max.y)
+                {
+                    to.y = b.max.y + feet;
+                    grounded = true;
+                }
+            }
+            return to;
+        }
         internal static void Reset()
         {
             ignored.Clear();
@@ -127,7 +135,7 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             foreach (Rigidbody r in Host.Live<Rigidbody>())
             {
-                if (!r.isKinematic) r.transform.position += r.velocity * dt;
+                if (!r.isKinematic) r.MovePosition(r.transform.position + r.velocity * dt);
             }
             foreach (AI.NavMeshAgent a in Host.Live<AI.NavMeshAgent>())
             {
