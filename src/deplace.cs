@@ -309,7 +309,7 @@ public class deplace : MonoBehaviour {
 		// The ray starts 5 units above the pivot; the distance kept is the one below the feet.
 		if (Physics.Raycast (transform.position+Vector3.up*5,Vector3.down, out hit, 100, ground.Layer_Ground)) {
 			ground.hit_ground_distance = hit.distance - 5;
-			if (hit.distance>ground.hit_ground_distance_set_bool){
+			if (ground.hit_ground_distance>ground.hit_ground_distance_set_bool){
 				ground.OnGroud=false;
 			}else{
 				ground.surfaceNormal = Vector3.Lerp (ground.surfaceNormal, hit.normal, ground.lerpSpeed * Time.deltaTime);
