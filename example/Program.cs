@@ -21,15 +21,15 @@ static class Program
     {
         GameObject manager = Make("GameManager", Vector3.zero);
         GameManager gm = manager.AddComponent<GameManager>();
-        gm.lvl = new int[3];
-        gm.lvl_star = new int[3];
+        gm.lvl = new int[2];
+        gm.lvl_star = new int[2];
         manager.AddComponent<Sonman>().clips = new[] { new AudioClip(), new AudioClip() };
         manager.AddComponent<MyCrossLoad>();
-        string[][] countries = { new[] { "France", "Paris" }, new[] { "Japan", "Tokyo" }, new[] { "Peru", "Lima" } };
+        string[][] countries = { new[] { "France", "Paris" }, new[] { "Japan", "Tokyo" } };
         for (int i = 0; i < countries.Length; i++)
         {
             Pays pays = Make(countries[i][0], Vector3.zero).AddComponent<Pays>();
-            pays.obj_city.Add(Make(countries[i][1], Quaternion.Euler(0, 120 * i, 0) * new Vector3(0, 0, 10), pays.transform).transform);
+            pays.obj_city.Add(Make(countries[i][1], new Vector3(0, 0, 10 - 20 * i), pays.transform).transform);
         }
         GameObject camera = Make("Main Camera", Vector3.zero);
         camera.tag = "MainCamera";
@@ -46,7 +46,6 @@ static class Program
         globe.Loading = Make("Loading", Vector3.zero);
         globe.Loading.SetActive(false);
         globe.BestStart = Make("Stars", Vector3.zero).AddComponent<GroupUi>();
-        globe.BestStart.items = new[] { Make("Star1", Vector3.zero, globe.BestStart.transform), Make("Star2", Vector3.zero, globe.BestStart.transform) };
     }
 
     static void Level1()
@@ -92,7 +91,6 @@ static class Program
         switcher.UIperso[1].AddComponent<ETCButton>();
         LinkUi ui = level.AddComponent<LinkUi>();
         ui.panels = new[] { Make("Play", Vector3.zero), Make("Pause", Vector3.zero), Make("End", Vector3.zero) };
-        ui.mask_active(0);
 
         GameObject crate = new GameObject("Crate");
         crate.AddComponent<BoxCollider>().isTrigger = true;

@@ -178,7 +178,6 @@ public static class Host
             case WaitForEndOfFrame: c.endOfFrame = true; break;
             case WaitUntil u: c.until = u.predicate; break;
             case Coroutine inner: c.inner = inner; break;
-            case IEnumerator nested: c.inner = c.owner.StartCoroutine(nested); break;
         }
     }
     static void Resume(bool endOfFrame)
