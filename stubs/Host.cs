@@ -34,7 +34,7 @@ public static class Host
             foreach (Invoked i in invokes.ToArray())
             {
                 if (!invokes.Contains(i) || Time.time < i.time - 1e-4f) continue;
-                if (i.repeat > 0) i.time += i.repeat;
+                if (i.repeat > 0 && i.owner) i.time += i.repeat;
                 else invokes.Remove(i);
                 if (i.owner) Call(i.owner, i.method);
             }
