@@ -27,7 +27,7 @@ public class Iwant : MonoBehaviour
 
         if (Check_loot)
         {
-            need = Random.Range(0, invo.me.all_food.Count-1);
+            need = Random.Range(0, invo.me.all_food.Count);
             img.sprite = invo.me.all_food[need].GetComponent<Loot>().icon;
         }
         else
@@ -49,7 +49,7 @@ public class Iwant : MonoBehaviour
     {
         if (Check_loot)
         {
-            need = Random.Range(0, invo.me.all_food.Count-1);
+            need = Random.Range(0, invo.me.all_food.Count);
             img.sprite = invo.me.all_food[need].GetComponent<Loot>().icon;
         if(gameObject.GetComponentInChildren<ChangeLook>() != null)
         {

@@ -17,6 +17,7 @@ public class Parcticule_Collision : MonoBehaviour
 
     void OnEnable()
     {
+        ps = GetComponent<ParticleSystem>();
         if (ps != null)
         {
             var main = ps.collision;

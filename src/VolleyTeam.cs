@@ -49,7 +49,7 @@ public class VolleyTeam : MonoBehaviour
             ballon.follower = true;
             if (player.iambot)
             {
-                if(player.transform.position.y > 5)
+                if(player.transform.position.y > 5 && player.transform.position.y <= 10)
                 {
                     ballon.boost = 5 + Random.Range(0, 3);
                     ballon.offset_rotation.y = 150 - Random.Range(50, 100);
@@ -67,7 +67,7 @@ public class VolleyTeam : MonoBehaviour
             }
             else
             {
-                if (player.transform.position.y > 5)
+                if (player.transform.position.y > 5 && player.transform.position.y <= 10)
                 {
                     ballon.boost = 5 + GameManager.me.wood / 25;
                     ballon.offset_rotation.y = 150 - (GameManager.me.wood);
@@ -109,7 +109,7 @@ public class VolleyTeam : MonoBehaviour
     }
     public Vector3 random_pos_in_bounds(Collider c)
     {
-        Vector3 res = c.transform.position;
+        Vector3 res = Vector3.zero;
         Bounds b = c.bounds;
         Debug.Log(b.max.x);
         res.x += Random.Range(b.min.x,  b.max.x );

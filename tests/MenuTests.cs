@@ -145,7 +145,7 @@ public class MenuTests : Scene
         Assert.False(globe.Star.activeSelf);
 
         ETCInput.Press("gauche");
-        Host.Step();
+        Host.Step(2);
         ETCInput.Release("gauche");
         Host.Step();
         Assert.Equal(("Tokyo", "Japan", "Best: 120"), (globe.txt_city.text, globe.txt_pays.text, globe.BestScore.text));

@@ -93,6 +93,8 @@ public class PartsTests : Scene
 
         Assert.Same(inventory.all_food[wish.need].GetComponent<Loot>().icon, wish.img.sprite);
         Assert.Single(look.looks, l => l.activeSelf);
+        for (int i = 0; i < 20 && wish.need != 3; i++) wish.change();
+        Assert.Equal(3, wish.need);
     }
 
     [Fact]
@@ -178,6 +180,7 @@ public class PartsTests : Scene
     {
         Level();
         GameObject gun = Make("Gun");
+        gun.SetActive(false);
         ParticleSystem ps = gun.AddComponent<ParticleSystem>();
         Parcticule_Collision hits = gun.AddComponent<Parcticule_Collision>();
         hits.layerMask = 1 << 8;
@@ -191,9 +194,8 @@ public class PartsTests : Scene
         body.isKinematic = true;
         GameObject ally = Make("Ally");
         info allyLife = ally.AddComponent<info>();
+        gun.SetActive(true);
         Host.Step();
-        hits.enabled = false;
-        hits.enabled = true;
 
         Host.Hit(ps, part, Vector3.zero, new Vector3(0, 0, 10));
         Host.Hit(ps, ally, Vector3.zero, new Vector3(0, 0, 10));

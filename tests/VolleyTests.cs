@@ -17,9 +17,8 @@ public class VolleyTests : Scene
 
     static Collider Zone(float z)
     {
-        BoxCollider zone = Make("Zone").AddComponent<BoxCollider>();
+        BoxCollider zone = Make("Zone", new Vector3(0, 0, z)).AddComponent<BoxCollider>();
         zone.isTrigger = true;
-        zone.center = new Vector3(0, 0, z);
         zone.size = new Vector3(10, 1, 10);
         return zone;
     }
