@@ -19,7 +19,7 @@ public class Create_on_respawn : MonoBehaviour
         // Points within 40 units stay tagged and can be picked again next tick.
         if (Vector3.Distance (m.transform.position, easy.me.iam.transform.position) > 40)
         {
-            GameObject e = (GameObject)Instantiate(obj.Rand(), m.transform.position, m.transform.rotation);
+            GameObject e = Instantiate(obj.Rand(), m.transform.position, m.transform.rotation);
             e.transform.SetParent(m.transform);
             // Untagging drops this point from the "Respawn" search, so each point spawns only
             // once.

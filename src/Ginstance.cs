@@ -27,7 +27,7 @@ public class Ginstance : MonoBehaviour
         {
             if (pos[i].transform.childCount == 0 && Vector3.Distance(pos[i].transform.position, player_position) < 600)
             {
-                create.Add((GameObject)Instantiate(glist[Random.Range(0, glist.Length)], pos[i].transform));
+                create.Add(Instantiate(glist[Random.Range(0, glist.Length)], pos[i].transform));
                 pos[i].tag = "Box";
                 yield return new WaitForEndOfFrame();
             }

@@ -11,7 +11,7 @@ public class Lanceur : MonoBehaviour
     }
     public void Create_Obj()
     {
-        GameObject unit = (GameObject)Instantiate(Obj, transform.position + offset, transform.rotation);
+        GameObject unit = Instantiate(Obj, transform.position + offset, transform.rotation);
         Physics.IgnoreCollision(unit.GetComponent<SphereCollider>() , this.transform.GetComponent<Collider>());
     }
     // Update is called once per frame

@@ -151,7 +151,7 @@ public class deplace : MonoBehaviour {
 						Invoke("After_Jump",0.25f);
 						velocity_vertical = Jump_Power;
 						if (obj_Jump != null) {
-							GameObject g = Instantiate (obj_Jump, transform.position, transform.rotation,transform) as GameObject;
+							GameObject g = Instantiate (obj_Jump, transform.position, transform.rotation,transform);
 							Destroy (g, 5);
 						}
 						// meca is used without a null check, so a jump throws if no Animator was
@@ -266,7 +266,7 @@ public class deplace : MonoBehaviour {
 	public void Set_Boost(){
 		if (can_boost) {
 			if (obj_Boost!=null) {
-				GameObject a=	Instantiate (obj_Boost, transform.position, transform.rotation,transform) as GameObject;
+				GameObject a=	Instantiate (obj_Boost, transform.position, transform.rotation,transform);
 				Destroy (a, 5);
 			}
 			boost.x = boost.y;
