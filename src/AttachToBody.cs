@@ -5,7 +5,7 @@ public class AttachToBody : MonoBehaviour
 	void Start( )
 	{
 		int i = 0;
-		Transform original_root = transform.root.transform;
+		Transform original_root = transform.root;
 		Transform[] nextParentBones = null;
 		// Only the root's direct children are searched; the first skinned mesh found supplies the
 		// bones.
@@ -26,7 +26,6 @@ public class AttachToBody : MonoBehaviour
 			return;
 		}
 
-        i = 0;
         for ( i = 0; i < transform.GetChildCount( ); i++ )
         {
             GameObject go = transform.GetChild( i ).gameObject;

@@ -21,9 +21,8 @@ public class Ginstance : MonoBehaviour
     }
     public IEnumerator route()
     {
-        int pl = pos.Length;
         Vector3 player_position = easy.me.iam.transform.position;
-        for (int i = pl - 1; i >= 0; i--)
+        for (int i = pos.Length - 1; i >= 0; i--)
         {
             if (pos[i].transform.childCount == 0 && Vector3.Distance(pos[i].transform.position, player_position) < 600)
             {

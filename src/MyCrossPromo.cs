@@ -94,8 +94,7 @@ public class MyCrossPromo : MonoBehaviour
     }
     public void play()
     {
-        string sss = "" + id;
-        Application.OpenURL(sss);
+        Application.OpenURL(id);
     }
     // Update is called once per frame
     void Update()

@@ -64,11 +64,7 @@ public class SwitchPerso : MonoBehaviour
     {
         // Waits until easy.me.player exists, because Perso, checkCar and the switch methods all
         // read it.
-        yield return new WaitUntil(() =>
-        {
-            var a = true;
-            return check() == a;
-        });
+        yield return new WaitUntil(check);
         Perso = easy.me.player.GetComponentInChildren<Animator>();
         if (Check_Car)
         {
@@ -305,9 +301,7 @@ public class SwitchPerso : MonoBehaviour
             {
                 // The box is replaced by a fresh instance of the prefab at its pose, and that
                 // instance becomes easy.me.car.
-                GameObject a = GameManager.me.car[Car_iam].iam;
-                GameObject b = Instantiate(a, Car.transform.position, Car.transform.rotation);
-                easy.me.car = b;
+                easy.me.car = Instantiate(GameManager.me.car[Car_iam].iam, Car.transform.position, Car.transform.rotation);
                 Destroy(Car);
                 GameManager.me.incar = Car_iam;
             }

@@ -27,8 +27,7 @@ public class VolleyTeam : MonoBehaviour
         ballon = FindObjectOfType<Ballon>();
         volley_Player = FindObjectsOfType<VolleyPlayer>().ToList();
         yield return new WaitForSeconds(0.5f);
-        Vector3 vv = random_pos_in_bounds(tt[(teamplay + 1) % tt.Length].Zone);
-        Pos.transform.position = vv;
+        Pos.transform.position = random_pos_in_bounds(tt[(teamplay + 1) % tt.Length].Zone);
         ballon.Shoot();
         WhoPlay.meca.Play("start");
         atk = (atk + 1) % 3;
@@ -85,8 +84,7 @@ public class VolleyTeam : MonoBehaviour
             }
             string t = tt[(player.team + 1) % tt.Length].Zone.name;
             Debug.Log("Zone Shoot Name" + t);
-            Vector3 vv = random_pos_in_bounds(tt[(player.team + 1) % tt.Length].Zone);
-            Pos.transform.position = vv;
+            Pos.transform.position = random_pos_in_bounds(tt[(player.team + 1) % tt.Length].Zone);
             ballon.Last_Player_Shoot = player.gameObject;
             ballon.Shoot();
         }
@@ -98,8 +96,7 @@ public class VolleyTeam : MonoBehaviour
         ballon.ready = false;
         teamplay = 0;
         atk = (atk + 1) % 3;
-        Vector3 vv = random_pos_in_bounds(tt[(teamplay + 1) % tt.Length].Zone);
-        Pos.transform.position = vv;
+        Pos.transform.position = random_pos_in_bounds(tt[(teamplay + 1) % tt.Length].Zone);
         ballon.simulatePath();
         
         foreach (VolleyPlayer g in volley_Player)

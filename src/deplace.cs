@@ -186,16 +186,15 @@ public class deplace : MonoBehaviour {
 			var turnspeed=5;
 			var c = transform.InverseTransformPoint(cc.Target.transform.position);
 			var angle = Mathf.Atan2(c.x, c.z) * Mathf.Rad2Deg;
-			// Mathf.Sign(1) is always 1. The angle times 5 is clamped to ±1, so any error over 0.2
-			// degrees gives full turn input. Example: 10° gives 50, clamped to 1.
-			var turn = (Mathf.Clamp(angle * turnspeed,-1,1) * Mathf.Sign(1));
+			// The angle times 5 is clamped to ±1, so any error over 0.2 degrees gives full turn
+			// input. Example: 10° gives 50, clamped to 1.
+			var turn = Mathf.Clamp(angle * turnspeed,-1,1);
 			bh=turn;
 		}
 		else 	if (boost.x == 0 && Mathf.Abs (bh) + Mathf.Abs (bv) != 0) {
 			directionVector = new Vector3(bh, 0,  bv);
 			Quaternion rot = Quaternion.LookRotation (directionVector);
-			var ss= rot.eulerAngles+new Vector3(0,Camera.main.gameObject.transform.eulerAngles.y,0);
-			transform.eulerAngles =ss;
+			transform.eulerAngles =rot.eulerAngles+new Vector3(0,Camera.main.gameObject.transform.eulerAngles.y,0);
 		}
 		if (!inf.canmove) {
 			bh=0;
@@ -302,8 +301,6 @@ public class deplace : MonoBehaviour {
 	}
 	public void hit_ground(){
 		RaycastHit hit;
-		int mask = 1 << gameObject.layer;
-		mask = ~mask;
 		Debug.DrawLine(transform.position+transform.up*5, transform.position-transform.up*5,
 			Color.green,1);
 		// The ray starts 5 units above the pivot; the distance kept is the one below the feet.

@@ -12,8 +12,7 @@ public class getchild : MonoBehaviour
         RaycastHit hit;
         Vector3 to = transform.position;
         to.y--;
-        Vector3 direction = new Vector3(0, 1, 0);
-        if (Physics.Raycast(to, direction, out hit))
+        if (Physics.Raycast(to, Vector3.up, out hit))
         {
             transform.parent = hit.transform;
 
