@@ -125,20 +125,20 @@ public class SwitchPerso : MonoBehaviour
 
     public void next_perso()
     {
-        List<info> a = new List<info>();
+        List<info> persos = new List<info>();
         for (int i = 0; i < easy.me.all_info.Count; i++)
         {
             if (easy.me.all_info[i].team == 0 && easy.me.all_info[i].GetComponent<deplace>() != null)
             {
-                a.Add(easy.me.all_info[i]);
+                persos.Add(easy.me.all_info[i]);
             }
 
         }
         nextperso++;
         // Wraps the counter into the list of team-0 characters that have a deplace; if none
         // qualify, Count is 0 and the modulo throws.
-        nextperso = nextperso % a.Count;
-        info gg = a[nextperso];
+        nextperso = nextperso % persos.Count;
+        info next = persos[nextperso];
         if (easy.me.iam != null)
         {
             // The outgoing character is handed back to automatic control and its MecaBot
@@ -156,8 +156,8 @@ public class SwitchPerso : MonoBehaviour
             easy.me.scriptplayer.bot = true;
         }
 
-        easy.me.iam = gg.gameObject;
-        easy.me.scriptplayer = gg;
+        easy.me.iam = next.gameObject;
+        easy.me.scriptplayer = next;
         easy.me.scriptplayer.bot = false;
         easy.me.iam.GetComponent<deplace>().automatique = false;
         if (easy.me.iam.GetComponentInChildren<MecaBot>(true) != null)
@@ -191,10 +191,10 @@ public class SwitchPerso : MonoBehaviour
         }
         if (easy.me.car.GetComponentsInChildren<Rigidbody>().Length != 0)
         {
-            foreach (Rigidbody itme in easy.me.car.GetComponentsInChildren<Rigidbody>())
+            foreach (Rigidbody item in easy.me.car.GetComponentsInChildren<Rigidbody>())
             {
-                itme.useGravity = false;
-                itme.isKinematic = true;
+                item.useGravity = false;
+                item.isKinematic = true;
             }
         }
 
@@ -249,10 +249,10 @@ public class SwitchPerso : MonoBehaviour
 
         if (easy.me.car.GetComponentsInChildren<Rigidbody>().Length != 0)
         {
-            foreach (Rigidbody itme in easy.me.car.GetComponentsInChildren<Rigidbody>())
+            foreach (Rigidbody item in easy.me.car.GetComponentsInChildren<Rigidbody>())
             {
-                itme.useGravity = true;
-                itme.isKinematic = false;
+                item.useGravity = true;
+                item.isKinematic = false;
             }
         }
 
@@ -360,10 +360,10 @@ public class SwitchPerso : MonoBehaviour
         }
         if (easy.me.player.GetComponentsInChildren<Rigidbody>().Length != 0)
         {
-            foreach (Rigidbody itme in easy.me.player.GetComponentsInChildren<Rigidbody>())
+            foreach (Rigidbody item in easy.me.player.GetComponentsInChildren<Rigidbody>())
             {
-                itme.useGravity = false;
-                itme.isKinematic = true;
+                item.useGravity = false;
+                item.isKinematic = true;
             }
         }
         // Player colliders turn into triggers so the hidden rider does not push against the car it
@@ -426,10 +426,10 @@ public class SwitchPerso : MonoBehaviour
         }
         if (easy.me.player.GetComponentsInChildren<Rigidbody>().Length != 0)
         {
-            foreach (Rigidbody itme in easy.me.player.GetComponentsInChildren<Rigidbody>())
+            foreach (Rigidbody item in easy.me.player.GetComponentsInChildren<Rigidbody>())
             {
-                itme.useGravity = true;
-                itme.isKinematic = false;
+                item.useGravity = true;
+                item.isKinematic = false;
             }
         }
         if (easy.me.player.GetComponentsInChildren<CapsuleCollider>().Length != 0)

@@ -132,8 +132,8 @@ public class VolleyTeam : MonoBehaviour
                     g.Target.transform.position = g.start_pos;
                 }
             }
-            GameObject iii = easy.me.proche(allplayer, ballon.hit_point);
-            iii.GetComponent<VolleyPlayer>().Target.transform.position = ballon.hit_point;
+            GameObject nearest = easy.me.proche(allplayer, ballon.hit_point);
+            nearest.GetComponent<VolleyPlayer>().Target.transform.position = ballon.hit_point;
         }
     }
 }

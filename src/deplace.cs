@@ -275,10 +275,10 @@ public class deplace : MonoBehaviour {
 			Sonman.me.play_sound (Sonnore.boost,transform.position);
 		}
 	}
-	public void lookme(GameObject tt){
-		if (tt != null) {
+	public void lookme(GameObject target){
+		if (target != null) {
 
-			Vector3 targetDir = tt.transform.position - transform.position;
+			Vector3 targetDir = target.transform.position - transform.position;
 			targetDir.y = 0;
 			Quaternion toRotation = Quaternion.LookRotation (targetDir);
 			transform.rotation = Quaternion.Lerp (transform.rotation, toRotation, Time.deltaTime * speed_rotation);
