@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Lexic;
 using UnityEngine.UI;
-#if UNITY_EDITOR
-
-#endif
 
 [ExecuteInEditMode]
 public class Pays : MonoBehaviour
