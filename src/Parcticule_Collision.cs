@@ -11,7 +11,6 @@ public class Parcticule_Collision : MonoBehaviour
     public float dmg = 1;
     void Start()
     {
-        ps = GetComponent<ParticleSystem>();
         collisionEvents = new List<ParticleCollisionEvent>();
     }
 
